@@ -970,9 +970,8 @@ namespace OutlookAddin2
                 RadTreeNode senderNode = radTreeView1.Nodes["TopNodeSender"].Nodes[0];
                 string entityId = radTreeView1.Nodes["TopNodeRelateTo"].Nodes[0].Tag.ToString().Split(';')[1];
 
-                // The table is looked up from the top node's text, which is set to the translated
-                // entity name.
-                GetRelatedObjectTableInfo(radTreeView1.Nodes["TopNodeRelateTo"].Text, ref tableName, ref primaryKey);
+                // The table is looked up from the entity name, the first field of the relate tag.
+                GetRelatedObjectTableInfo(radTreeView1.Nodes["TopNodeRelateTo"].Nodes[0].Tag.ToString().Split(';')[0], ref tableName, ref primaryKey);
                 string contactId = "";
                 string accountId = "";
                 if (OBSATO.Sql.TableColumnExists(tableName, "contactid"))
@@ -1087,7 +1086,7 @@ namespace OutlookAddin2
             string[] entityInfo = tag.ToString().Split(';');
             try
             {
-                GetRelatedObjectTableInfo(radTreeView1.Nodes["TopNodeRelateTo"].Text, ref tableName, ref primaryKey);
+                GetRelatedObjectTableInfo(entityInfo[0], ref tableName, ref primaryKey);
 
                 // archivedossier id
                 if (OBSATO.Sql.TableColumnExists(tableName, "archivedossier"))
