@@ -511,17 +511,18 @@ namespace OutlookAddin2
 
             if (OBSATO.App.EmailAction == OBSATO.App.EmailActionType.CreateIncident)
             {
-                // check if senderinfo is entered
-                if (string.IsNullOrEmpty(emailMessage.Sender))
-                {
-                    if (MessageBox.Show("Het e-mailbericht heeft geen bekende afzender, doorgaan?",
-                        "E-mail importeren", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning) != DialogResult.Yes) return;
-                }
-                else if (emailMessage.Sender.IndexOf(",") > 0)
+                // A sender known under several contacts is never checked, so its tag holds the ids.
+                if (senderNode.Tag.ToString().IndexOf(",") > 0)
                 {
                     MessageBox.Show("Een " + OBSATO.Sql.Translate("incident") + " kan slechts 1 eigenaar hebben.",
                         "Incident aanmaken", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
+                }
+                // check if senderinfo is entered
+                else if (string.IsNullOrEmpty(emailMessage.Sender))
+                {
+                    if (MessageBox.Show("Het e-mailbericht heeft geen bekende afzender, doorgaan?",
+                        "E-mail importeren", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning) != DialogResult.Yes) return;
                 }
 
                 // incident will not get saved as email, so create incident record first
@@ -649,9 +650,9 @@ namespace OutlookAddin2
                 newRow["productid"] = mail.IncidentProductId;
                 newRow["archivedossier"] = (dropDownDossier.SelectedValue == null) ? -1 : Convert.ToInt32(dropDownDossier.SelectedValue.ToString());
                 newRow["archivefolder"] = (dropDownFolder.SelectedValue == null) ? -1 : Convert.ToInt32(dropDownFolder.SelectedValue.ToString());
-                newRow["timecreated"] = System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                newRow["timecreated"] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 newRow["createdby"] = "";
-                newRow["timechanged"] = System.DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss");
+                newRow["timechanged"] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 newRow["changedby"] = "";
                 dt.Rows.Add(newRow);
                 incidents.Update(dt);

@@ -22,6 +22,7 @@ namespace OutlookAddin2.Tests
         {
             int next = 0;
             Form last = null;
+            var answered = new List<Form>();
             Exception failure = null;
             DateTime deadline = DateTime.Now.AddSeconds(30);
             var timer = new Timer { Interval = 100 };
@@ -33,6 +34,7 @@ namespace OutlookAddin2.Tests
                 {
                     Action<Form> step = steps[next++];
                     last = top;
+                    answered.Add(top);
                     deadline = DateTime.Now.AddSeconds(30);
                     // Run outside the tick, so that this timer also answers a dialog the step opens.
                     top.BeginInvoke((Action)(() =>
@@ -47,7 +49,13 @@ namespace OutlookAddin2.Tests
             };
             timer.Start();
             try { open(); }
-            finally { timer.Dispose(); }
+            finally
+            {
+                timer.Dispose();
+                // A modal form is not disposed when it closes; Mono's finalizer would then touch its
+                // owner, which may be gone by then.
+                foreach (Form form in answered) form.Dispose();
+            }
             if (failure != null) throw new Exception("Dialogs: " + failure.Message, failure);
             if (next < steps.Length) throw new Exception("Only " + next + " of " + steps.Length + " dialogs appeared.");
         }

@@ -19,7 +19,10 @@ namespace Obsato
                 return 0;
             }
 
-            string folder = Path.GetDirectoryName(typeof(Program).Assembly.Location);
+            // Started as \folder\obsato.exe under MONO_IOMAP, Mono puts the current folder before that path.
+            string exe = typeof(Program).Assembly.Location;
+            if (Path.DirectorySeparatorChar == '/' && exe.Contains("\\")) exe = exe.Substring(exe.IndexOf('\\')).Replace('\\', '/');
+            string folder = Path.GetDirectoryName(exe);
             File.AppendAllText(Path.Combine(folder, "obsato.log"), request + Environment.NewLine);
             var form = new Form { Text = "Welvarel CRM", Width = 400, Height = 120 };
             form.Controls.Add(new Label { Text = request, Dock = DockStyle.Fill, TextAlign = System.Drawing.ContentAlignment.MiddleCenter });
