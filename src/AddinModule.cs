@@ -320,6 +320,8 @@ namespace OutlookAddin2
 
       try
       {
+        // A job starts with nothing imported, whatever the previous one left.
+        App.EmailIsImported = false;
         currentItem = ((Outlook._Inspector)OutlookApp.ActiveInspector()).CurrentItem;
         if (currentItem is Outlook.MailItem)
         {
@@ -400,6 +402,7 @@ namespace OutlookAddin2
 
       try
       {
+        App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
         oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
         explorer = OutlookApp.ActiveExplorer();
@@ -480,6 +483,7 @@ namespace OutlookAddin2
 
       try
       {
+        App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
         oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
         inspector = OutlookApp.ActiveInspector();
@@ -585,6 +589,7 @@ namespace OutlookAddin2
 
       try
       {
+        App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
         oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
         explorer = OutlookApp.ActiveExplorer();

@@ -76,9 +76,13 @@ namespace OutlookAddin2.Tests
         {
             using (var box = new Sandbox())
             {
-                string messageId = "<" + MimeKit.MimeMessage.Load(Path.Combine(box.MailboxFolder, "Inbox", "01-printer.eml")).MessageId + ">";
-                box.Query("INSERT INTO documents (documentid, emailmessageid, createdby) VALUES ('00ZZZ', @p0, 'USR01')", messageId);
                 box.Explorer.SelectMail("Inbox/01-printer.eml");
+                Dialogs.Answer(() => box.Explorer.ClickContextMenu("E-mail importeren"), form =>
+                {
+                    Get<RadCheckBox>(form, "checkboxOpenRelatedEntity").Checked = true;
+                    Dialogs.Click(form, "OK");
+                });
+                box.Explorer.SelectMail("Welvarel CRM/01-printer.eml");
                 var reading = box.Explorer.OpenSelected();
 
                 Dialogs.Answer(() => reading.ClickRibbon("E-mail importeren"), question =>
@@ -88,9 +92,7 @@ namespace OutlookAddin2.Tests
                 });
 
                 Assert.Single(box.Query("SELECT * FROM documents").Rows);
-                Assert.True(File.Exists(Path.Combine(box.MailboxFolder, "Inbox", "01-printer.eml")));
-                Assert.Null(box.Outlook.Folders().Single(f => f.Name == "Inbox").Items().First().Categories);
-                Assert.Empty(box.CrmRequests(0));
+                Assert.Equal(new[] { "/show:incident,I0001" }, box.CrmRequests(2));
             }
         }
 

@@ -398,7 +398,6 @@ namespace OutlookAddin2.OBSATO
                     // it from the first matching To or Cc address when it is still empty.
                     dr["ownerid"] = Sql.RetrieveColumnValue("SELECT userid FROM users WHERE emailaddress = '" + SqlText(arrSender[2]) + "'");
                     dr["TimeCreated"] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    dr["CreatedBy"] = dr["ownerid"];
                     // A blank receiver name is taken as an outgoing mail: direction 1, status 1,
                     // with the owner as sender.
                     if (String.IsNullOrEmpty(App.EmailReceivedByName))
@@ -559,6 +558,8 @@ namespace OutlookAddin2.OBSATO
                     return false;
                 }
 
+                // The owner, once the recipient loops have filled it, is who filed the mail.
+                dr["CreatedBy"] = dr["ownerid"];
                 // Read before the row is written so the activity gets the same To contact list.
                 contactList2 = dr["ContactList"].ToString();
 
