@@ -166,6 +166,10 @@ namespace OutlookAddin2.Tests
                     Get<RadTreeView>(form, "radTreeView1").PerformNodeDoubleClick(Node(form, "TopNodeRelateTo", "NodeRelateTo"));
                     Get<RadDropDownList>(form, "dropDownRelateTo").SelectedIndex = 3;
                     Search(form, "bouwlocatie");
+                    // The grid's column widths are kept for this record type.
+                    Assert.Equal(4, App.UserSettings.ColumnLayout[4].Split(',').Length);
+                    typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(Get<PictureBox>(form, "buttonAddNewEntity"), new object[] { System.EventArgs.Empty });
                     Get<RadGridView>(form, "radGridView1").PerformCellDoubleClick(0);
 
                     Assert.Equal("Tweede bouwlocatie (Bouwbedrijf Noord)", Node(form, "TopNodeRelateTo", "NodeRelateTo").Text);
@@ -177,6 +181,7 @@ namespace OutlookAddin2.Tests
 
                 DataRow doc = box.Query("SELECT * FROM documents").Rows[0];
                 Assert.Equal(new object[] { "O0002", "C0002", 2 }, new[] { doc["opportunityid"], doc["sender"], doc["archivedossier"] });
+                Assert.Equal(new[] { "/show:opportunity,(new)" }, box.CrmRequests());
             }
         }
     }
