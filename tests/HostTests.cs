@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms;
 using AddinExpress.MSO;
 using Microsoft.Win32;
 using OutlookAddin2.OBSATO;
@@ -21,10 +20,11 @@ namespace OutlookAddin2.Tests
         public void RegisteringThenLoadingRaisesAddinInitialize()
         {
             string home = Path.Combine(Path.GetTempPath(), "hosttests-" + Guid.NewGuid().ToString("N"));
-            string mailbox = CopyMailbox(Path.Combine(home, "mailbox"));
+            string mailbox = Path.Combine(home, "mailbox");
+            Sandbox.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mailbox"), mailbox);
             string userprofile = Environment.GetEnvironmentVariable("userprofile");
             Environment.SetEnvironmentVariable("userprofile", home);
-            string config = Path.Combine(Application.UserAppDataPath.Substring(0, Application.UserAppDataPath.IndexOf("Microsoft Outlook") + 17), "Welvarel CRM AddIn.config");
+            string config = SetupTests.ConfigFile();
             string savedConfig = File.Exists(config) ? File.ReadAllText(config) : null;
             string addin = typeof(AddinModule).Assembly.Location;
             bool wasRegistered = Registry.CurrentUser.OpenSubKey(AddinKey) != null;
@@ -62,19 +62,6 @@ namespace OutlookAddin2.Tests
             }
             Assert.Null(Registry.CurrentUser.OpenSubKey(AddinKey));
             if (wasRegistered) AddinHost.Register(addin);
-        }
-
-        /// <summary>A working copy of the sample mailbox (stubs/mailbox, copied beside the tests).</summary>
-        private static string CopyMailbox(string target)
-        {
-            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mailbox");
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string copy = target + file.Substring(source.Length);
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            return target;
         }
     }
 }

@@ -86,7 +86,7 @@ namespace OutlookAddin2.Tests
             foreach (var module in Modules) module.Dispose();
         }
 
-        private static void Copy(string from, string to)
+        internal static void Copy(string from, string to)
         {
             Directory.CreateDirectory(to);
             foreach (string dir in Directory.GetDirectories(from)) Copy(dir, Path.Combine(to, Path.GetFileName(dir)));

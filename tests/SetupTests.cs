@@ -10,7 +10,7 @@ namespace OutlookAddin2.Tests
     [Collection("addin")]
     public class SetupTests
     {
-        private static string ConfigFile()
+        internal static string ConfigFile()
         {
             string path = Application.UserAppDataPath;
             return Path.Combine(path.Substring(0, path.IndexOf("Microsoft Outlook") + 17), "Welvarel CRM AddIn.config");
