@@ -969,10 +969,11 @@ namespace OutlookAddin2
             try
             {
                 RadTreeNode senderNode = radTreeView1.Nodes["TopNodeSender"].Nodes[0];
-                string entityId = radTreeView1.Nodes["TopNodeRelateTo"].Nodes[0].Tag.ToString().Split(';')[1];
+                string[] entityInfo = radTreeView1.Nodes["TopNodeRelateTo"].Nodes[0].Tag.ToString().Split(';');
+                string entityId = entityInfo[1];
 
                 // The table is looked up from the entity name, the first field of the relate tag.
-                GetRelatedObjectTableInfo(radTreeView1.Nodes["TopNodeRelateTo"].Nodes[0].Tag.ToString().Split(';')[0], ref tableName, ref primaryKey);
+                GetRelatedObjectTableInfo(entityInfo[0], ref tableName, ref primaryKey);
                 string contactId = "";
                 string accountId = "";
                 if (OBSATO.Sql.TableColumnExists(tableName, "contactid"))
