@@ -6,11 +6,24 @@ cd "$(dirname "$0")"
 dotnet build OutlookAddin2.slnx -nologo -v q -clp:ErrorsOnly
 export MONO_IOMAP=all
 bin() { echo "stubs/$1/bin/Debug/$2"; }
+# The update server's stand-in speaks HTTPS with a certificate for www.updates.example made here once;
+# cert-sync has Mono trust it in the user's store (under XDG_CONFIG_HOME).
+certificate() {
+  mkdir -p run
+  [ -f run/update-server.pfx ] || { openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=www.updates.example \
+      -addext subjectAltName=DNS:www.updates.example -addext basicConstraints=critical,CA:FALSE \
+      -keyout run/update-server.key -out run/update-server.crt 2>/dev/null &&
+    openssl pkcs12 -export -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 \
+      -inkey run/update-server.key -in run/update-server.crt -out run/update-server.pfx; }
+  cert-sync --quiet --user run/update-server.crt
+  export UPDATE_SERVER_PFX="$PWD/run/update-server.pfx"
+}
 case "${1:-test}" in
   test)
     # The tests keep their settings, log and registry apart from a started Outlook's.
     export userprofile="$PWD/run/test-profile" XDG_CONFIG_HOME="$PWD/run/test-profile/config"
     mkdir -p "$XDG_CONFIG_HOME"
+    certificate
     xvfb-run -a -s "-screen 0 1280x1024x24" mono tests/bin/Debug/OutlookAddin2.Tests.exe "${@:2}"
     ;;
   start)
@@ -19,8 +32,9 @@ case "${1:-test}" in
     [ -f run/crm/obsato.ini ] || mono "$(bin Obsato obsato.exe)" "/setup:$PWD/run/crm"
     cp "$(bin Obsato obsato.exe)" run/crm/
     mono "$(bin Host OutlookHost.exe)" /register src/bin/Debug/OutlookAddin2.dll
+    certificate
     export userprofile="$PWD/run/profile" http_proxy=http://127.0.0.1:8731
-    mono "$(bin UpdateServer UpdateServer.exe)" 8731 stubs/UpdateServer/www &
+    mono "$(bin UpdateServer UpdateServer.exe)" 8731 stubs/UpdateServer/www "$UPDATE_SERVER_PFX" &
     trap 'kill $!' EXIT
     mono "$(bin Host OutlookHost.exe)" run/mailbox
     ;;

@@ -353,6 +353,7 @@ namespace OutlookAddin2
             frmConnector.Tag = cdoEmail;
             frmConnector.ShowDialog();
             frmConnector.Tag = null;
+            frmConnector.Dispose();
 
             if (App.EmailIsImported)
             {
@@ -434,6 +435,7 @@ namespace OutlookAddin2
             frmConnector.Tag = cdoEmail;
             frmConnector.ShowDialog();
             frmConnector.Tag = null;
+            frmConnector.Dispose();
 
             if (App.EmailIsImported)
             {
@@ -499,6 +501,7 @@ namespace OutlookAddin2
         frmConnector.Tag = cdoEmail;
         frmConnector.ShowDialog();
         frmConnector.Tag = null;
+        frmConnector.Dispose();
 
         if (App.EmailIsImported)
         {
@@ -594,9 +597,11 @@ namespace OutlookAddin2
         oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
         explorer = OutlookApp.ActiveExplorer();
         selection = ((Outlook._Explorer)explorer).Selection;
-        if (selection[1] is Outlook.MailItem)
+        // From a reading window the incident is made from that window's mail, not the list's selection.
+        object item = control.Context is Outlook.Inspector ? ((Outlook._Inspector)control.Context).CurrentItem : selection[1];
+        if (item is Outlook.MailItem)
         {
-          eMail = (Outlook.MailItem)selection[1];
+          eMail = (Outlook.MailItem)item;
           cdoEmail = oSession.GetMessageFromID(((Outlook._MailItem)eMail).EntryID);
           App.EmailMessageId = (string)((Outlook._PropertyAccessor)((Outlook._MailItem)eMail).PropertyAccessor).GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
           App.EmailReceivedByName = ((Outlook._MailItem)eMail).ReceivedByName;
@@ -607,6 +612,7 @@ namespace OutlookAddin2
           frmConnector.Tag = cdoEmail;
           frmConnector.ShowDialog();
           frmConnector.Tag = null;
+          frmConnector.Dispose();
 
           if (App.EmailIsImported)
           {

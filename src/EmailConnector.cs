@@ -991,7 +991,7 @@ namespace OutlookAddin2
                         accountId = OBSATO.Sql.RetrieveColumnValue("SELECT accountid FROM " + tableName + " WHERE " + primaryKey + " = '" + EscapeSqlValue(entityId) + "'");
                         contactId = OBSATO.Sql.RetrieveColumnValue(
                            "SELECT contactid FROM contacts WHERE companymailaccount = 1 AND accountid = '" + EscapeSqlValue(accountId) + "'");
-                        if (senderNode.Tag.ToString().IndexOf(contactId) >= 0)
+                        if (!string.IsNullOrEmpty(contactId) && senderNode.Tag.ToString().IndexOf(contactId) >= 0)
                         {
                             senderNode.Tag = contactId;
                         }

@@ -22,7 +22,7 @@ namespace OutlookAddin2
 
         Version currentApplVersion = new Version(FileVersionInfo.GetVersionInfo(assembly.Location).FileVersion);
 
-        string xmlVersionInfo = (new WebClient()).DownloadString("http://www.updates.example/downloads/obsato/version_info.xml");
+        string xmlVersionInfo = (new WebClient()).DownloadString("https://www.updates.example/downloads/obsato/version_info.xml");
         xmlVersionInfo = xmlVersionInfo.Replace("\"", "'");
 
         int index1 = xmlVersionInfo.LastIndexOf("<version name='");
@@ -33,7 +33,7 @@ namespace OutlookAddin2
         {
           labelNewVersionInfo.Text = "Er is een nieuwe versie beschikbaar: " + theVersion;
           buttonOK.Text = "Download";
-          labelDownloadLink.Text = "http://www.updates.example/downloads/obsato/1033/" + xmlVersionInfo.Substring(index1 + 15, index2 - index1 - 15) + "/OBSATOOutlookAddinSetup.msi";
+          labelDownloadLink.Text = "https://www.updates.example/downloads/obsato/1033/" + xmlVersionInfo.Substring(index1 + 15, index2 - index1 - 15) + "/OBSATOOutlookAddinSetup.msi";
         }
         else
         {
@@ -42,7 +42,7 @@ namespace OutlookAddin2
           labelDownloadLink.Text = "";
         }
 
-        string stringReleaseNotes = (new WebClient()).DownloadString("http://www.updates.example/downloads/obsato/version_info.txt");
+        string stringReleaseNotes = (new WebClient()).DownloadString("https://www.updates.example/downloads/obsato/version_info.txt");
         textReleaseNotes.Text = stringReleaseNotes.Replace("\n", Environment.NewLine);
         textReleaseNotes.BackColor = SystemColors.Window;
       }

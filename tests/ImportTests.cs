@@ -119,6 +119,36 @@ namespace OutlookAddin2.Tests
         }
 
         [Fact]
+        public void AnInlineImageAfterAFileKeepsItsOwnReference()
+        {
+            using (var box = new Sandbox())
+            {
+                // The image's name is not its cid, and a file comes before it.
+                File.WriteAllText(Path.Combine(box.MailboxFolder, "Inbox", "05-foto.eml"), string.Join("\r\n",
+                    "From: Pieter Jansen <pieter.jansen@klant.example>", "To: Anna Bakker <anna.bakker@welvarel.example>",
+                    "Subject: Foto INC00012", "Message-ID: <foto-0312@klant.example>", "MIME-Version: 1.0", "Content-Type: multipart/mixed; boundary=\"m\"", "",
+                    "--m", "Content-Type: text/html", "", "<html><body><p>De melding:</p><img src=\"cid:foto1@klant\"></body></html>",
+                    "--m", "Content-Type: application/pdf", "Content-Disposition: attachment; filename=\"offerte.pdf\"", "", "%PDF-1.4",
+                    "--m", "Content-Type: image/png", "Content-Disposition: inline; filename=\"melding.png\"", "Content-ID: <foto1@klant>", "", "png",
+                    "--m--", ""));
+                box.Explorer.SelectMail("Inbox/05-foto.eml");
+                Dialogs.Answer(() => box.Explorer.ClickContextMenu("E-mail importeren"), form =>
+                {
+                    Get<RadDropDownList>(form, "dropDownImportAction").SelectedIndex = 1;
+                    Dialogs.Click(form, "OK");
+                });
+                Assert.Contains(box.Query("SELECT filename FROM notes").Rows.Cast<DataRow>(), n => Local(n[0]).EndsWith("/foto1@klant.png"));
+
+                box.Explorer.SelectMail("Welvarel CRM/05-foto.eml");
+                Dialogs.Answer(() => box.Explorer.ClickContextMenu("E-mail importeren"), form => Dialogs.Click(form, "OK"));
+                DataRow doc = box.Query("SELECT * FROM documents").Rows[0];
+                string image = Local(box.Query("SELECT mailattachmentfolder FROM setup").Rows[0][0]) + "/" + doc["documentid"] + "/foto1@klant.png";
+                Assert.Contains("src=\"" + image.Replace('/', '\\') + "\"", doc["htmlbody"].ToString());
+                Assert.True(File.Exists(image));
+            }
+        }
+
+        [Fact]
         public void AnUnknownRecipientIsLinkedToAContactAndTheAddressAdded()
         {
             using (var box = new Sandbox())
@@ -162,6 +192,12 @@ namespace OutlookAddin2.Tests
                 Dialogs.Answer(() => box.Explorer.ClickContextMenu("E-mail importeren"), form =>
                 {
                     var sender = Node(form, "TopNodeSender", "NodeSenderName");
+                    Assert.Equal(new object[] { "C0002,C0003", false }, new[] { sender.Tag, sender.Checked });
+                    Get<RadTreeView>(form, "radTreeView1").PerformNodeDoubleClick(Node(form, "TopNodeRelateTo", "NodeRelateTo"));
+                    // A record of another contact, whose account has no company mail contact, leaves the sender open.
+                    Get<RadDropDownList>(form, "dropDownRelateTo").SelectedIndex = 3;
+                    Search(form, "netwerk");
+                    Get<RadGridView>(form, "radGridView1").PerformCellDoubleClick(0);
                     Assert.Equal(new object[] { "C0002,C0003", false }, new[] { sender.Tag, sender.Checked });
                     Get<RadTreeView>(form, "radTreeView1").PerformNodeDoubleClick(Node(form, "TopNodeRelateTo", "NodeRelateTo"));
                     Get<RadDropDownList>(form, "dropDownRelateTo").SelectedIndex = 3;

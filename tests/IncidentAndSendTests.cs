@@ -40,6 +40,21 @@ namespace OutlookAddin2.Tests
         }
 
         [Fact]
+        public void AnIncidentFromAReadingWindowIsMadeFromItsMail()
+        {
+            using (var box = new Sandbox())
+            {
+                box.Explorer.SelectMail("Inbox/01-printer.eml");
+                var reading = box.Explorer.OpenSelected();
+                box.Explorer.SelectMail("Inbox/02-levering.eml");
+                Dialogs.Answer(() => reading.ClickRibbon("Incident aanmaken"), form => Dialogs.Click(form, "OK"));
+
+                Assert.Equal("C0001", box.Query("SELECT contactid FROM incidents WHERE incidentid = 'I0003'").Rows[0][0]);
+                Assert.True(File.Exists(Path.Combine(box.MailboxFolder, "Inbox", "02-levering.eml")));
+            }
+        }
+
+        [Fact]
         public void AnIncidentRefusesASenderKnownUnderTwoContacts()
         {
             using (var box = new Sandbox())

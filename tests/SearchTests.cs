@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using OutlookAddin2.OBSATO;
 using Xunit;
@@ -56,6 +57,17 @@ namespace OutlookAddin2.Tests
             typeof(Sql).GetField("dbConnectionString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, "");
 
             Assert.Equal(expected, Sql.ConnectionString());
+        }
+
+        [Fact]
+        public void EncryptedTextKeepsEveryByteAndDecryptsBack()
+        {
+            byte[] data = Encoding.ASCII.GetBytes("type=MDB\r\ndatasource=C:\\CRM\\data\r\n");
+            string encrypted = Encryption.Encrypt(data);
+
+            Assert.Contains(data, b => b >= 128);
+            Assert.Equal(data, encrypted.Select(c => (byte)c));
+            Assert.Equal("type=MDB\r\ndatasource=C:\\CRM\\data\r\n", Encryption.Encrypt(encrypted.Select(c => (byte)c).ToArray()));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using OutlookAddin2.OBSATO;
 using Xunit;
@@ -91,6 +92,36 @@ namespace OutlookAddin2.Tests
                 + " OR contacts.contactname LIKE '%inc00012%' OR accounts.name LIKE '%inc00012%')", sql);
             Assert.Equal("Incident ID", App.ActiveEntityKey);
             Assert.Equal("I0001", Sql.RetrieveDataTable(sql).Rows.Cast<DataRow>().Single()[0]);
+
+            // With no text column nothing can match.
+            sql = Search.InsertSearchCriteria("SELECT incidents.archivedossier AS [Dossier], incidents.incidentdate AS [Datum] FROM incidents", "1");
+            Assert.EndsWith(" WHERE (1=0)", sql);
+            Assert.Null(Sql.RetrieveDataTable(sql));
+        }
+
+        [DllImport("libc")]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>How many files this process has open on the sample CRM's database.</summary>
+        private int OpenDatabaseFiles()
+        {
+            var buffer = new byte[4096];
+            return Directory.GetFiles("/proc/self/fd").Count(fd =>
+            {
+                int n = readlink(fd, buffer, buffer.Length);
+                return n > 0 && System.Text.Encoding.UTF8.GetString(buffer, 0, n) == Path.Combine(folder, "crm.db");
+            });
+        }
+
+        [Fact]
+        public void RetrieveDataTableClosesItsConnection()
+        {
+            NewCrm();
+            int open = OpenDatabaseFiles();
+            Assert.NotNull(Sql.RetrieveDataTable("SELECT * FROM contacts"));
+            Assert.Null(Sql.RetrieveDataTable("SELECT * FROM contacts WHERE 1=0"));
+            Dialogs.Answer(() => Assert.Null(Sql.RetrieveDataTable("SELECT * FROM nosuchtable")), error => Dialogs.Click(error, "OK"));
+            Assert.Equal(open, OpenDatabaseFiles());
         }
 
         [Theory]

@@ -15,9 +15,10 @@ namespace OutlookAddin2.Tests
 
         static UpdateTests()
         {
-            // One server for the run; each test chooses the folder it serves. The add-in reaches it
-            // through http_proxy, which Mono reads when the first request is made: read it again.
-            int port = UpdateServer.Server.Start(0, shipped);
+            // One server for the run, with the certificate run.sh made; each test chooses the folder it
+            // serves. The add-in reaches it through http_proxy, which Mono reads when the first
+            // request is made: read it again.
+            int port = UpdateServer.Server.Start(0, shipped, Environment.GetEnvironmentVariable("UPDATE_SERVER_PFX"));
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             WebRequest.DefaultWebProxy = WebRequest.GetSystemWebProxy();
         }

@@ -38,7 +38,7 @@ namespace OutlookAddin2.OBSATO
         {
             int n = Application.UserAppDataPath.IndexOf("Microsoft Outlook");
             string outlookFolder = Application.UserAppDataPath.Substring(0, n + 17);
-            UserSettings = DeSerializeObject<Settings>(outlookFolder + "\\Welvarel CRM AddIn.config");
+            UserSettings = DeSerializeObject<Settings>(outlookFolder + "\\Welvarel CRM AddIn.config") ?? UserSettings;
             if (UserSettings.EmailIdentifier.Count == 7)
             {
                 UserSettings.ColumnLayout.Add("");
@@ -82,9 +82,11 @@ namespace OutlookAddin2.OBSATO
             string outlookFolder = Application.UserAppDataPath.Substring(0, n + 17);
             AddTraceEntryToLogFile("Add-in Folder " + outlookFolder, false);
 
-            if (System.IO.File.Exists(outlookFolder + "\\Welvarel CRM AddIn.config"))
+            // A file that cannot be read counts as no settings.
+            if (System.IO.File.Exists(outlookFolder + "\\Welvarel CRM AddIn.config") &&
+                DeSerializeObject<Settings>(outlookFolder + "\\Welvarel CRM AddIn.config") is Settings saved)
             {
-                UserSettings = DeSerializeObject<Settings>(outlookFolder + "\\Welvarel CRM AddIn.config");
+                UserSettings = saved;
                 for (int i = UserSettings.EmailIdentifier.Count; i < 10; i++)
                 {
                     UserSettings.ColumnLayout.Add("");
@@ -231,7 +233,7 @@ namespace OutlookAddin2.OBSATO
                 if (string.IsNullOrEmpty(text))
                     System.IO.File.AppendAllText(folder + "\\outlookaddin.log", "\r\n");
                 else
-                    System.IO.File.AppendAllText(folder + "\\outlookaddin.log", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss") + "\t" + text + "\r\n");
+                    System.IO.File.AppendAllText(folder + "\\outlookaddin.log", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + text + "\r\n");
             }
             catch (Exception)
             {

@@ -42,7 +42,8 @@ namespace OutlookAddin2.OBSATO
                 byteArray[pos] = System.Convert.ToByte(byteArray[pos] ^ box[(box[index1] + box[index2]) % 256]);
 			}
 
-            string encryptTxt = ascii.GetString(byteArray);
+            // Latin-1 maps each byte to one character, so bytes of 128 and up are kept.
+            string encryptTxt = Encoding.GetEncoding(28591).GetString(byteArray);
 
 		    return encryptTxt;
 		}

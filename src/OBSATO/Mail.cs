@@ -104,10 +104,12 @@ namespace OutlookAddin2.OBSATO
                     string htmlBody = rdoMail.HTMLBody;
                     string connectionString = Sql.ConnectionString();
                     // Redemption collections are 1-based, so the loop runs from 1 through Count.
+                    int hiddenCount = 0;
                     for (int i = 1; i <= rdoMail.Attachments.Count; i++)
                     {
                         bool isEmbedded = false;
                         bool isHidden = rdoMail.Attachments[i].Hidden;
+                        if (isHidden) hiddenCount++;
                         bool isEmbeddedMsg = (rdoMail.Attachments[i].EmbeddedMsg != null);
                         string fileName = rdoMail.Attachments[i].FileName;
                         string transFileName = "";
@@ -115,8 +117,9 @@ namespace OutlookAddin2.OBSATO
                         // since the body starts with markup.
                         isEmbedded = (rdoMail.HTMLBody.IndexOf("src=\"cid:" + fileName, StringComparison.CurrentCultureIgnoreCase) > 0);
                         // A hidden attachment whose name is not in the body is taken to be the
-                        // i-th inline image. Its cid is read from the i-th "src=\"cid:" in the
-                        // body and its extension is kept apart.
+                        // inline image of its place among the hidden attachments. Its cid is read
+                        // from the "src=\"cid:" at that place in the body and its extension is
+                        // kept apart.
                         if (!isEmbedded & isHidden & !isEmbeddedMsg)
                         {
                             int wp1 = 0; int wp2 = 0;
@@ -125,9 +128,9 @@ namespace OutlookAddin2.OBSATO
                             {
                                 transFileName = rdoMail.Attachments[i].FileName.Substring(p);
                             }
-                            // Each pass moves to the next cid reference. With i = 2 the second
-                            // "src=\"cid:" is used, and 9 is the length of that marker.
-                            for (int x2 = 0; x2 < i; x2++)
+                            // Each pass moves to the next cid reference. As the second hidden
+                            // attachment the second "src=\"cid:" is used; 9 is that marker's length.
+                            for (int x2 = 0; x2 < hiddenCount; x2++)
                             {
                                 wp1 = rdoMail.HTMLBody.IndexOf("src=\"cid:", wp1 + 1, StringComparison.CurrentCultureIgnoreCase);
                                 wp2 = rdoMail.HTMLBody.IndexOf("\"", wp1 + 9, StringComparison.CurrentCultureIgnoreCase);
@@ -147,9 +150,8 @@ namespace OutlookAddin2.OBSATO
                             }
                             string AttachFile = TempAttachmentPath(TempFolder, fileName + transFileName);
                             rdoMail.Attachments[i].SaveAsFile(AttachFile);
-                            // The error from the key request is overwritten by the next call and
-                            // never checked.
                             string noteId = Sql.GetNewPrimaryKey("noteid", out x, true);
+                            if (x != null) { xc = x; return false; }
                             string n = ConnectNoteAttachment(noteId, AttachFile, out x);
                             if (x != null)
                             {
@@ -236,10 +238,12 @@ namespace OutlookAddin2.OBSATO
                 //AttachmentList
                 try
                 {
+                    int hiddenCount = 0;
                     for (int i = 1; i <= rdoMail.Attachments.Count; i++)
                     {
                         bool isEmbedded = false;
                         bool isHidden = rdoMail.Attachments[i].Hidden;
+                        if (isHidden) hiddenCount++;
                         bool isEmbeddedMsg = (rdoMail.Attachments[i].EmbeddedMsg != null);
                         string fileName = rdoMail.Attachments[i].FileName;
                         string transFileName = "";
@@ -253,7 +257,7 @@ namespace OutlookAddin2.OBSATO
                             {
                                 transFileName = rdoMail.Attachments[i].FileName.Substring(p);
                             }
-                            for (int x2 = 0; x2 < i; x2++)
+                            for (int x2 = 0; x2 < hiddenCount; x2++)
                             {
                                 wp1 = rdoMail.HTMLBody.IndexOf("src=\"cid:", wp1 + 1, StringComparison.CurrentCultureIgnoreCase);
                                 wp2 = rdoMail.HTMLBody.IndexOf("\"", wp1 + 9, StringComparison.CurrentCultureIgnoreCase);
@@ -305,6 +309,7 @@ namespace OutlookAddin2.OBSATO
                                 da0.Fill(dt0);
                                 System.Data.DataRow dr0 = dt0.NewRow();
                                 dr0["AttachmentId"] = Sql.GetNewPrimaryKey("attachmentid", out x, true);
+                                if (x != null) { xc = x; return false; }
                                 dr0["DocumentId"] = documentId;
                                 dr0["FileName"] = f;
                                 dr0["Extension"] = System.IO.Path.GetExtension(f);
@@ -421,6 +426,7 @@ namespace OutlookAddin2.OBSATO
                     if (!string.IsNullOrEmpty(arrSender[0]))
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                        if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO documentparties " +
                                    "(documentpartyid, documentid, partytype,partyid,objecttype,address) " +
                                    "VALUES " +
@@ -432,6 +438,7 @@ namespace OutlookAddin2.OBSATO
                     if (entityName == 7)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                        if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO documentparties " +
                                     "(documentpartyid,documentid,partytype,partyid,objecttype,address) " +
                                     "VALUES " +
@@ -441,6 +448,7 @@ namespace OutlookAddin2.OBSATO
                     else if (entityName == 8)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                        if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO documentparties " +
                                     "(documentpartyid,documentid,partytype,partyid,objecttype,address) " +
                                     "VALUES " +
@@ -468,6 +476,7 @@ namespace OutlookAddin2.OBSATO
                             dr["ContactList"] += ";" + r[0];
                             dr["FullToList"] += ";" + r[1] + " [" + r[2] + "]";
                             pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                            if (x != null) { xc = x; return false; }
                             sql = "INSERT INTO documentparties " +
                                         "(documentpartyid, documentid, partytype,partyid,objecttype,address) " +
                                         "VALUES " +
@@ -503,6 +512,7 @@ namespace OutlookAddin2.OBSATO
                             dr["CCList"] += ";" + r[0];
                             dr["FullCcList"] += ";" + r[1] + " [" + r[2] + "]";
                             pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                            if (x != null) { xc = x; return false; }
                             sql = "INSERT INTO documentparties " +
                                        "(documentpartyid, documentid, partytype,partyid,objecttype,address) " +
                                        "VALUES " +
@@ -538,6 +548,7 @@ namespace OutlookAddin2.OBSATO
                             dr["BccList"] += ";" + r[0];
                             dr["FullBccList"] += ";" + r[1] + " [" + r[2] + "]";
                             pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
+                            if (x != null) { xc = x; return false; }
                             sql = "INSERT INTO documentparties " +
                                        "(documentpartyid, documentid, partytype,partyid,objecttype,address) " +
                                        "VALUES " +
@@ -572,6 +583,7 @@ namespace OutlookAddin2.OBSATO
                 try
                 {
                     string activityId = Sql.GetNewPrimaryKey("activityid", out x, true);
+                    if (x != null) { xc = x; return false; }
                     string sql2 = "SELECT * FROM activities WHERE 1=0";
                     System.Data.OleDb.OleDbDataAdapter da2 = new System.Data.OleDb.OleDbDataAdapter(sql2, connectionString);
                     System.Data.OleDb.OleDbCommandBuilder cb2 = new System.Data.OleDb.OleDbCommandBuilder(da2);
@@ -621,6 +633,7 @@ namespace OutlookAddin2.OBSATO
                     {
                         string[] arrActivitySender = Sender.Split(new[] { ';' });
                         string apI = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
+                        if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO activityparties " +
                                    "(activitypartyid, activityid, objecttype, partyid) " +
                                    "VALUES " +
@@ -632,6 +645,7 @@ namespace OutlookAddin2.OBSATO
                     {
                         string[] r = arrRecipient.Split(new[] { ';' });
                         string apI = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
+                        if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO activityparties " +
                                    "(activitypartyid, activityid, objecttype, partyid) " +
                                    "VALUES " +

@@ -89,9 +89,8 @@ namespace OutlookAddin2.OBSATO
                     p2 = shortsql.IndexOf("AS [", p);
                     c2++;
                 }
-                // Removes the leading " OR ". If no column is text, c is empty here and Substring
-                // throws.
-                c = c.Substring(4);
+                // Removes the leading " OR ". If no column is text, nothing can match: "1=0".
+                c = c.Length > 0 ? c.Substring(4) : "1=0";
             }
             else
             {

@@ -128,11 +128,11 @@ namespace OutlookAddin2.OBSATO
             {
                 string connectionString = Sql.ConnectionString();
 
-                var con = new OleDbConnection(connectionString);
+                using var con = new OleDbConnection(connectionString);
                 var cmd = new OleDbCommand(sql, con) { CommandType = CommandType.Text };
                 var dTable = new DataTable();
                 con.Open();
-                var myReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                using var myReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
                 if (myReader.HasRows)
                 {
                     dTable.Load(myReader);
@@ -157,7 +157,7 @@ namespace OutlookAddin2.OBSATO
                 string connectionString = Sql.ConnectionString();
 
                 OleDbDataAdapter myAdapter = new OleDbDataAdapter();
-                OleDbConnection con = new OleDbConnection(connectionString);
+                using OleDbConnection con = new OleDbConnection(connectionString);
                 con.Open();
 
                 myAdapter.UpdateCommand = con.CreateCommand();
@@ -180,7 +180,7 @@ namespace OutlookAddin2.OBSATO
             string connectionString = Sql.ConnectionString();
 
             OleDbDataAdapter myAdapter = new OleDbDataAdapter();
-            OleDbConnection con = new OleDbConnection(connectionString);
+            using OleDbConnection con = new OleDbConnection(connectionString);
 
             try
             {
@@ -207,7 +207,7 @@ namespace OutlookAddin2.OBSATO
             {
                 string connectionString = Sql.ConnectionString();
                 OleDbDataAdapter myAdapter = new OleDbDataAdapter();
-                OleDbConnection con = new OleDbConnection(connectionString);
+                using OleDbConnection con = new OleDbConnection(connectionString);
 
                 con.Open();
                 myAdapter.DeleteCommand = con.CreateCommand();
@@ -230,7 +230,8 @@ namespace OutlookAddin2.OBSATO
             try
             {
                 string connectionString = Sql.ConnectionString();
-                using (var cmd = new OleDbCommand(sql, new OleDbConnection(connectionString)))
+                using (var con = new OleDbConnection(connectionString))
+                using (var cmd = new OleDbCommand(sql, con))
                 {
                     cmd.Connection.Open();
                     cmd.ExecuteNonQuery();
