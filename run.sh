@@ -6,8 +6,9 @@ cd "$(dirname "$0")"
 dotnet build OutlookAddin2.slnx -nologo -v q -clp:ErrorsOnly
 export MONO_IOMAP=all
 bin() { echo "stubs/$1/bin/Debug/$2"; }
-# The update server's stand-in speaks HTTPS with a certificate for www.updates.example made here once;
-# cert-sync has Mono trust it in the user's store (under XDG_CONFIG_HOME).
+# The update server's stand-in speaks HTTPS with a certificate for www.updates.example made here once,
+# which Mono is told to trust: it goes into the user's trust folder (under XDG_CONFIG_HOME), named by
+# its subject's hash as Mono's TLS looks for it there.
 certificate() {
   mkdir -p run
   [ -f run/update-server.pfx ] || { openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=www.updates.example \
@@ -15,7 +16,9 @@ certificate() {
       -keyout run/update-server.key -out run/update-server.crt 2>/dev/null &&
     openssl pkcs12 -export -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 \
       -inkey run/update-server.key -in run/update-server.crt -out run/update-server.pfx; }
-  cert-sync --quiet --user run/update-server.crt
+  local trust="${XDG_CONFIG_HOME:-$HOME/.config}/.mono/new-certs/Trust"
+  mkdir -p "$trust"
+  cp run/update-server.crt "$trust/$(openssl x509 -hash -noout -in run/update-server.crt).0"
   export UPDATE_SERVER_PFX="$PWD/run/update-server.pfx"
 }
 case "${1:-test}" in

@@ -117,6 +117,8 @@ namespace OutlookAddin2.Tests
         public void RetrieveDataTableClosesItsConnection()
         {
             NewCrm();
+            GC.Collect(); // what NewCrm left for the finalizers
+            GC.WaitForPendingFinalizers();
             int open = OpenDatabaseFiles();
             Assert.NotNull(Sql.RetrieveDataTable("SELECT * FROM contacts"));
             Assert.Null(Sql.RetrieveDataTable("SELECT * FROM contacts WHERE 1=0"));
