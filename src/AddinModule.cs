@@ -322,18 +322,18 @@ namespace OutlookAddin2
       {
         // A job starts with nothing imported, whatever the previous one left.
         App.EmailIsImported = false;
-        currentItem = ((Outlook._Inspector)OutlookApp.ActiveInspector()).CurrentItem;
+        currentItem = OutlookApp.ActiveInspector().CurrentItem;
         if (currentItem is Outlook.MailItem)
         {
           oSession = new Redemption.RDOSession();
-          oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
+          oSession.MAPIOBJECT = OutlookApp.Session.MAPIOBJECT;
 
           eMail = (Outlook.MailItem)currentItem;
-          cdoEmail = oSession.GetMessageFromID(((Outlook._MailItem)eMail).EntryID);
+          cdoEmail = oSession.GetMessageFromID(eMail.EntryID);
 
           bool doContinue = true;
-          App.EmailMessageId = (string)((Outlook._MailItem)eMail).PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
-          App.EmailReceivedByName = ((Outlook._MailItem)eMail).ReceivedByName;
+          App.EmailMessageId = (string)eMail.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
+          App.EmailReceivedByName = eMail.ReceivedByName;
           if (!string.IsNullOrEmpty(App.EmailMessageId))
           {
             string documentId = Sql.RetrieveColumnValue("SELECT documentid FROM documents WHERE emailmessageid = '" + Resources.StringExtensions.Left(App.EmailMessageId, 200).Replace("'", "''") + "'");
@@ -405,17 +405,17 @@ namespace OutlookAddin2
       {
         App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
-        oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
+        oSession.MAPIOBJECT = OutlookApp.Session.MAPIOBJECT;
         explorer = OutlookApp.ActiveExplorer();
-        selection = ((Outlook._Explorer)explorer).Selection;
+        selection = explorer.Selection;
         if (selection[1] is Outlook.MailItem)
         {
           eMail = (Outlook.MailItem)selection[1];
-          cdoEmail = oSession.GetMessageFromID(((Outlook._MailItem)eMail).EntryID);
+          cdoEmail = oSession.GetMessageFromID(eMail.EntryID);
 
           bool doContinue = true;
-          App.EmailMessageId = (string)((Outlook._MailItem)eMail).PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
-          App.EmailReceivedByName = ((Outlook._MailItem)eMail).ReceivedByName;
+          App.EmailMessageId = (string)eMail.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
+          App.EmailReceivedByName = eMail.ReceivedByName;
           if (!string.IsNullOrEmpty(App.EmailMessageId))
           {
             string documentId = Sql.RetrieveColumnValue("SELECT documentid FROM documents WHERE emailmessageid = '" + Resources.StringExtensions.Left(App.EmailMessageId, 200).Replace("'", "''") + "'");
@@ -487,15 +487,15 @@ namespace OutlookAddin2
       {
         App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
-        oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
+        oSession.MAPIOBJECT = OutlookApp.Session.MAPIOBJECT;
         inspector = OutlookApp.ActiveInspector();
-        eMail = (Outlook.MailItem)((Outlook._Inspector)inspector).CurrentItem;
-        ((Outlook._MailItem)eMail).Save();
-        cdoEmail = oSession.GetMessageFromID(((Outlook._MailItem)eMail).EntryID);
-        App.EmailMessageId = (string)((Outlook._PropertyAccessor)((Outlook._MailItem)eMail).PropertyAccessor).GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
-        App.EmailReceivedByName = ((Outlook._MailItem)eMail).ReceivedByName;
+        eMail = (Outlook.MailItem)inspector.CurrentItem;
+        eMail.Save();
+        cdoEmail = oSession.GetMessageFromID(eMail.EntryID);
+        App.EmailMessageId = (string)eMail.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
+        App.EmailReceivedByName = eMail.ReceivedByName;
         App.EmailAction = App.EmailActionType.SendEmail;
-        App.SenderSmtpAddress = ((Outlook._Account)((Outlook._MailItem)eMail).SendUsingAccount).SmtpAddress;
+        App.SenderSmtpAddress = eMail.SendUsingAccount.SmtpAddress;
 
         Form frmConnector = new EmailConnector(OutlookApp);
         frmConnector.Tag = cdoEmail;
@@ -551,7 +551,7 @@ namespace OutlookAddin2
             mailItem.Categories = mailItem.Categories + ";Welvarel CRM";
         }
 
-        ((Outlook._MailItem)mailItem).Save();
+        mailItem.Save();
       }
       catch (Exception ex)
       {
@@ -569,10 +569,10 @@ namespace OutlookAddin2
           !ignoreFolders.Contains(folderName.ToLower()))
         {
           var storeId = App.UserSettings.MoveToFolder[1];
-          var destinationFolder = ((Outlook._NameSpace)OutlookApp.Session).GetFolderFromID(folderEntryId, storeId);
+          var destinationFolder = OutlookApp.Session.GetFolderFromID(folderEntryId, storeId);
           if (destinationFolder != null)
           {
-            ((Outlook._MailItem)mailItem).Move(destinationFolder);
+            mailItem.Move(destinationFolder);
           }
         }
       }
@@ -594,17 +594,17 @@ namespace OutlookAddin2
       {
         App.EmailIsImported = false;
         oSession = new Redemption.RDOSession();
-        oSession.MAPIOBJECT = ((Outlook._NameSpace)OutlookApp.Session).MAPIOBJECT;
+        oSession.MAPIOBJECT = OutlookApp.Session.MAPIOBJECT;
         explorer = OutlookApp.ActiveExplorer();
-        selection = ((Outlook._Explorer)explorer).Selection;
+        selection = explorer.Selection;
         // From a reading window the incident is made from that window's mail, not the list's selection.
-        object item = control.Context is Outlook.Inspector ? ((Outlook._Inspector)control.Context).CurrentItem : selection[1];
+        object item = control.Context is Outlook.Inspector ? ((Outlook.Inspector)control.Context).CurrentItem : selection[1];
         if (item is Outlook.MailItem)
         {
           eMail = (Outlook.MailItem)item;
-          cdoEmail = oSession.GetMessageFromID(((Outlook._MailItem)eMail).EntryID);
-          App.EmailMessageId = (string)((Outlook._PropertyAccessor)((Outlook._MailItem)eMail).PropertyAccessor).GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
-          App.EmailReceivedByName = ((Outlook._MailItem)eMail).ReceivedByName;
+          cdoEmail = oSession.GetMessageFromID(eMail.EntryID);
+          App.EmailMessageId = (string)eMail.PropertyAccessor.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x1035001E");
+          App.EmailReceivedByName = eMail.ReceivedByName;
           App.EmailAction = App.EmailActionType.CreateIncident;
           App.SenderSmtpAddress = cdoEmail.Sender.SMTPAddress;
 

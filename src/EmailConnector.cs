@@ -439,7 +439,7 @@ namespace OutlookAddin2
             }
             else
             {
-                for (int i = 0; i < ((((radGridView1.Columns)).Count)); i++)
+                for (int i = 0; i < radGridView1.Columns.Count; i++)
                 {
                     // Widths are stored as a comma list such as "120,80,200", in column order.
                     radGridView1.Columns[i].Width = Convert.ToInt32(columnWidths[i]);

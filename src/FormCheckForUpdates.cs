@@ -71,7 +71,7 @@ namespace OutlookAddin2
               labelDownloadInfo.Text = "Nieuwe versie wordt gedownload, even geduld aub.";
               labelDownloadInfo.Refresh();
               Cursor.Current = Cursors.WaitCursor;
-              wc.DownloadFile(labelDownloadLink.Text.ToString(), downloadTo);
+              wc.DownloadFile(labelDownloadLink.Text, downloadTo);
               Cursor.Current = Cursors.Default;
               MessageBox.Show("De nieuwe versie is gedownload.", "Welvarel CRM Outlook Add-in", MessageBoxButtons.OK, MessageBoxIcon.Information);
               labelDownloadInfo.Text = "";

@@ -66,7 +66,7 @@ namespace OutlookAddin2
 
     private void buttonPickFolder_Click(object sender, EventArgs e)
     {
-      Outlook.MAPIFolder folder = ((Outlook._NameSpace)outlookApp.Session).PickFolder();
+      Outlook.MAPIFolder folder = outlookApp.Session.PickFolder();
       if (folder != null)
       {
         // [0] the name to show, [1] the StoreID and [2] the EntryID, as MoveEmailToImportFolder reads them.

@@ -431,7 +431,7 @@ namespace OutlookAddin2.OBSATO
                     return value;
                 } // if
 
-                return NumberToBase36(Convert.ToInt64(counter));
+                return NumberToBase36(counter);
             } // try
 
             catch (Exception xc1)
