@@ -683,7 +683,6 @@ namespace OutlookAddin2
         /// </summary>
         private void MasterTemplate_ColumnWidthChanged(object sender, System.Windows.Forms.ColumnWidthChangedEventArgs e)
         {
-            int i = e.ColumnIndex;
             MasterGridViewTemplate mgv = (MasterGridViewTemplate)sender;
             if (mgv.Owner.DataSource != null)
             {

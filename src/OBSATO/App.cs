@@ -31,7 +31,6 @@ namespace OutlookAddin2.OBSATO
 
         public App()
         {
-            string crmsqlser = UserSettings.WelvarelCrmPath;
         }
 
         public static string GetWelvarelCrmPath()

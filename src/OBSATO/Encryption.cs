@@ -43,9 +43,7 @@ namespace OutlookAddin2.OBSATO
 			}
 
             // Latin-1 maps each byte to one character, so bytes of 128 and up are kept.
-            string encryptTxt = Encoding.GetEncoding(28591).GetString(byteArray);
-
-		    return encryptTxt;
+            return Encoding.GetEncoding(28591).GetString(byteArray);
 		}
 
 	}

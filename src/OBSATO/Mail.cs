@@ -101,7 +101,6 @@ namespace OutlookAddin2.OBSATO
                 try
                     {
                     Exception x;
-                    string htmlBody = rdoMail.HTMLBody;
                     string connectionString = Sql.ConnectionString();
                     // Redemption collections are 1-based, so the loop runs from 1 through Count.
                     int hiddenCount = 0;

@@ -44,8 +44,7 @@ namespace OutlookAddin2.OBSATO
 
         public static string Label(string entityName)
         {
-            string label = OBSATO.Sql.RetrieveColumnValue("SELECT label FROM crmLookup WHERE lookupid = '" + EscapeSql(entityName) + "'");
-            return label;
+            return OBSATO.Sql.RetrieveColumnValue("SELECT label FROM crmLookup WHERE lookupid = '" + EscapeSql(entityName) + "'");
         }
 
         /// <summary>

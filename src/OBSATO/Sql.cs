@@ -86,7 +86,7 @@ namespace OutlookAddin2.OBSATO
                 {
                     con.Open();
                     OleDbCommand cmd = new OleDbCommand(sql, con);
-                    string result = Convert.ToString(cmd.ExecuteScalar());
+                    cmd.ExecuteScalar();
 
                     return true;
                 } // using dbConnection
@@ -110,8 +110,7 @@ namespace OutlookAddin2.OBSATO
                 {
                     con.Open();
                     OleDbCommand cmd = new OleDbCommand(sql, con);
-                    string result = Convert.ToString(cmd.ExecuteScalar());
-                    return result;
+                    return Convert.ToString(cmd.ExecuteScalar());
                 } // using dbConnection
             }
 
@@ -427,8 +426,7 @@ namespace OutlookAddin2.OBSATO
                 {
                     length = length - prefix.Length - suffix.Length;
                     string value = new string('0', length) + counter.ToString();
-                    value = prefix + value.Substring(value.Length - length) + suffix;
-                    return value;
+                    return prefix + value.Substring(value.Length - length) + suffix;
                 } // if
 
                 return NumberToBase36(counter);
@@ -462,8 +460,7 @@ namespace OutlookAddin2.OBSATO
                 }
 
                 var value = "00000" + new string(digits.ToArray());
-                value = value.Substring(value.Length - 5);
-                return value;
+                return value.Substring(value.Length - 5);
             } // try
             catch (Exception xc1)
             {
@@ -488,7 +485,7 @@ namespace OutlookAddin2.OBSATO
                 {
                     conn.Open();
                     OleDbCommand cmd = new OleDbCommand(sql, conn);
-                    string result = Convert.ToString(cmd.ExecuteScalar());
+                    cmd.ExecuteScalar();
                     return true;
                 } // using dbConnection
             } // try
