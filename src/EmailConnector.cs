@@ -620,9 +620,9 @@ namespace OutlookAddin2
             {
                 string sql = "SELECT * FROM incidents WHERE 1=0";
                 System.Data.OleDb.OleDbDataAdapter incidents = new System.Data.OleDb.OleDbDataAdapter(sql, OBSATO.Sql.ConnectionString());
-                System.Data.OleDb.OleDbCommandBuilder selectCommand = new System.Data.OleDb.OleDbCommandBuilder(incidents);
-                selectCommand.QuotePrefix = "[";
-                selectCommand.QuoteSuffix = "]";
+                System.Data.OleDb.OleDbCommandBuilder commandBuilder = new System.Data.OleDb.OleDbCommandBuilder(incidents);
+                commandBuilder.QuotePrefix = "[";
+                commandBuilder.QuoteSuffix = "]";
                 DataTable dt = new DataTable();
                 incidents.Fill(dt);
                 DataRow newRow = dt.NewRow();

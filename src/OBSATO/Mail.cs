@@ -79,7 +79,7 @@ namespace OutlookAddin2.OBSATO
         /// </summary>
         public bool SaveAttachmentsToCrm(Redemption.RDOMail rdoMail, out Exception xc)
         {
-            int entityName = -1;
+            int entityIndex = -1;
             int entityType = 0;
             if (String.IsNullOrEmpty(RelateTo))
             {
@@ -95,8 +95,8 @@ namespace OutlookAddin2.OBSATO
                 {
                     // The type is looked up from the end of the name list; an unknown type gives
                     // -1 and the EntityType lookup then throws.
-                    entityName = App.EntityName.LastIndexOf(objectType);
-                    entityType = App.EntityType[entityName];
+                    entityIndex = App.EntityName.LastIndexOf(objectType);
+                    entityType = App.EntityType[entityIndex];
                 }
                 try
                     {
@@ -151,7 +151,7 @@ namespace OutlookAddin2.OBSATO
                             rdoMail.Attachments[i].SaveAsFile(AttachFile);
                             string noteId = Sql.GetNewPrimaryKey("noteid", out x, true);
                             if (x != null) { xc = x; return false; }
-                            string n = ConnectNoteAttachment(noteId, AttachFile, out x);
+                            string noteFileName = ConnectNoteAttachment(noteId, AttachFile, out x);
                             if (x != null)
                             {
                                 xc = x;
@@ -170,10 +170,10 @@ namespace OutlookAddin2.OBSATO
                             dr2["NoteId"] = noteId;
                             // Reply and forward prefixes are dropped and the subject is cut to 100
                             // characters.
-                            dr2["Subject"] = StringExtensions.Left(rdoMail.Subject.Replace("RE: ", "").Replace("Re: ", "").Replace("FW: ", "").Replace("Fwd: ", "").Trim() + " - " + System.IO.Path.GetFileName(n),100);
-                            dr2["FileName"] = n;
-                            dr2["Extension"] = System.IO.Path.GetExtension(n);
-                            dr2["Attachment"] = System.IO.Path.GetFileNameWithoutExtension(n);
+                            dr2["Subject"] = StringExtensions.Left(rdoMail.Subject.Replace("RE: ", "").Replace("Re: ", "").Replace("FW: ", "").Replace("Fwd: ", "").Trim() + " - " + System.IO.Path.GetFileName(noteFileName),100);
+                            dr2["FileName"] = noteFileName;
+                            dr2["Extension"] = System.IO.Path.GetExtension(noteFileName);
+                            dr2["Attachment"] = System.IO.Path.GetFileNameWithoutExtension(noteFileName);
                             dr2["FileType"] = 0;
                             dr2["ObjectType"] = entityType;
                             dr2["ObjectId"] = objectId;
@@ -211,12 +211,12 @@ namespace OutlookAddin2.OBSATO
                 objectId = "";
                 objectType = "";
             }
-            int entityName = -1;
+            int entityIndex = -1;
             int entityType = 0;
             if (!String.IsNullOrEmpty(objectType))
             {
-                entityName = App.EntityName.LastIndexOf(objectType);
-                entityType = App.EntityType[entityName];
+                entityIndex = App.EntityName.LastIndexOf(objectType);
+                entityType = App.EntityType[entityIndex];
             }
             try
             {
@@ -275,7 +275,7 @@ namespace OutlookAddin2.OBSATO
                             }
                             string AttachFile = TempAttachmentPath(TempFolder, fileName + transFileName);
                             rdoMail.Attachments[i].SaveAsFile(AttachFile);
-                            string f = ConnectMailAttachment(documentId, AttachFile, out x);
+                            string attachmentFileName = ConnectMailAttachment(documentId, AttachFile, out x);
                             if (x != null)
                             {
                                 xc = x;
@@ -293,7 +293,7 @@ namespace OutlookAddin2.OBSATO
                                 string replaceFrom = htmlBody.Substring(srcP + 5, srcCloseP - srcP - 5);
                                 while (htmlBody.IndexOf(replaceFrom) > 0)
                                 {
-                                    htmlBody = htmlBody.Replace(replaceFrom, f);
+                                    htmlBody = htmlBody.Replace(replaceFrom, attachmentFileName);
                                 }
                             }
                             else
@@ -310,9 +310,9 @@ namespace OutlookAddin2.OBSATO
                                 dr0["AttachmentId"] = Sql.GetNewPrimaryKey("attachmentid", out x, true);
                                 if (x != null) { xc = x; return false; }
                                 dr0["DocumentId"] = documentId;
-                                dr0["FileName"] = f;
-                                dr0["Extension"] = System.IO.Path.GetExtension(f);
-                                dr0["Name"] = System.IO.Path.GetFileNameWithoutExtension(f);
+                                dr0["FileName"] = attachmentFileName;
+                                dr0["Extension"] = System.IO.Path.GetExtension(attachmentFileName);
+                                dr0["Name"] = System.IO.Path.GetFileNameWithoutExtension(attachmentFileName);
                                 dr0["TimeCreated"] = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                                 dt0.Rows.Add(dr0);
                                 da0.Update(dt0);
@@ -356,8 +356,8 @@ namespace OutlookAddin2.OBSATO
                 }
 
                 //DocumentParties
-                string contactList2 = "";
-                string direction = "";
+                string contactList = "";
+                string objectReference = "";
                 string[] arrSender;
                 string pId;
                 try
@@ -382,21 +382,21 @@ namespace OutlookAddin2.OBSATO
                     if (entityType > 0)
                     {
                         // The reference is looked up by type code; no match stores -1.
-                        direction = Sql.RetrieveColumnValue("SELECT [index] FROM lstObjectReference WHERE [value] = '" + entityType + "'").ToString();
-                        if (string.IsNullOrEmpty(direction)) dr["ObjectReference"] = -1;
-                        else dr["ObjectReference"] = Convert.ToInt32(direction);
+                        objectReference = Sql.RetrieveColumnValue("SELECT [index] FROM lstObjectReference WHERE [value] = '" + entityType + "'").ToString();
+                        if (string.IsNullOrEmpty(objectReference)) dr["ObjectReference"] = -1;
+                        else dr["ObjectReference"] = Convert.ToInt32(objectReference);
                     }
                     else dr["ObjectReference"] = -1;
                     // The entity name index picks which foreign-key column gets the object id; all
                     // the others stay empty.
-                    dr["contractid"] = (entityName == 3 ? objectId : "");
-                    dr["incidentid"] = (entityName == 1 ? objectId : "");
-                    dr["projectid"] = (entityName == 2 ? objectId : "");
-                    dr["invoiceid"] = (entityName == 6 ? objectId : "");
-                    dr["opportunityId"] = (entityName == 4 ? objectId : "");
-                    dr["salesorderid"] = (entityName == 5 ? objectId : "");
-                    dr["assetid"] = (entityName == 9 ? objectId : "");
-                    dr["campaignid"] = (entityName == 10 ? objectId : "");
+                    dr["contractid"] = (entityIndex == 3 ? objectId : "");
+                    dr["incidentid"] = (entityIndex == 1 ? objectId : "");
+                    dr["projectid"] = (entityIndex == 2 ? objectId : "");
+                    dr["invoiceid"] = (entityIndex == 6 ? objectId : "");
+                    dr["opportunityId"] = (entityIndex == 4 ? objectId : "");
+                    dr["salesorderid"] = (entityIndex == 5 ? objectId : "");
+                    dr["assetid"] = (entityIndex == 9 ? objectId : "");
+                    dr["campaignid"] = (entityIndex == 10 ? objectId : "");
                     dr["emailmessageid"] = StringExtensions.Left(App.EmailMessageId, 200);
                     // Owner is the user whose address matches the sender. The recipient loops fill
                     // it from the first matching To or Cc address when it is still empty.
@@ -434,7 +434,7 @@ namespace OutlookAddin2.OBSATO
                     }
                     // Entity index 7 adds the related record as party object type 2, and index 8
                     // adds it as object type 1.
-                    if (entityName == 7)
+                    if (entityIndex == 7)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
                         if (x != null) { xc = x; return false; }
@@ -444,7 +444,7 @@ namespace OutlookAddin2.OBSATO
                                     "('" + pId + "','" + documentId + "', 0, '" + SqlText(objectId) + "', 2, '')";
                         Sql.Insert(sql);
                     }
-                    else if (entityName == 8)
+                    else if (entityIndex == 8)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
                         if (x != null) { xc = x; return false; }
@@ -571,7 +571,7 @@ namespace OutlookAddin2.OBSATO
                 // The owner, once the recipient loops have filled it, is who filed the mail.
                 dr["CreatedBy"] = dr["ownerid"];
                 // Read before the row is written so the activity gets the same To contact list.
-                contactList2 = dr["ContactList"].ToString();
+                contactList = dr["ContactList"].ToString();
 
                 // The document row is saved only after all parties are written. If a stage before
                 // this fails, party rows exist without a document.
@@ -624,31 +624,31 @@ namespace OutlookAddin2.OBSATO
                     dr2["ownerid"] = dr["ownerid"];
                     // The account is only filled when the object type code is 2.
                     dr2["accountid"] = entityType == 2 ? dr["objectid"] : "";
-                    dr2["contactlist"] = contactList2;
+                    dr2["contactlist"] = contactList;
                     dt2.Rows.Add(dr2);
                     da2.Update(dt2);
 
                     if (!String.IsNullOrEmpty(Sender))
                     {
                         string[] arrActivitySender = Sender.Split(new[] { ';' });
-                        string apI = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
+                        string activityPartyId = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
                         if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO activityparties " +
                                    "(activitypartyid, activityid, objecttype, partyid) " +
                                    "VALUES " +
-                                   "('" + apI + "','" + activityId + "', 1, '" + SqlText(arrActivitySender[0]) + "')";
+                                   "('" + activityPartyId + "','" + activityId + "', 1, '" + SqlText(arrActivitySender[0]) + "')";
                         Sql.Insert(sql);
                     }
                     // Every recipient, including Cc and Bcc, becomes an activity party.
-                    foreach (string arrRecipient in Recipients)
+                    foreach (string recipient in Recipients)
                     {
-                        string[] r = arrRecipient.Split(new[] { ';' });
-                        string apI = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
+                        string[] r = recipient.Split(new[] { ';' });
+                        string activityPartyId = Sql.GetNewPrimaryKey("activitypartyid", out x, true);
                         if (x != null) { xc = x; return false; }
                         sql = "INSERT INTO activityparties " +
                                    "(activitypartyid, activityid, objecttype, partyid) " +
                                    "VALUES " +
-                                   "('" + apI + "','" + activityId + "', 1, '" + SqlText(r[0]) + "')";
+                                   "('" + activityPartyId + "','" + activityId + "', 1, '" + SqlText(r[0]) + "')";
                         Sql.Insert(sql);
                     }
                 }

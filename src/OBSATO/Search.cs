@@ -54,7 +54,7 @@ namespace OutlookAddin2.OBSATO
         /// </summary>
         public static string InsertSearchCriteria(string sql, string searchText)
         {
-            string c = "";
+            string criteria = "";
             if (!(searchText.IndexOf("'") < 0)) searchText = searchText.Replace("'", "''");
 
             // The query is run once to learn the column types; a null result makes the filter
@@ -64,19 +64,19 @@ namespace OutlookAddin2.OBSATO
             {
                 string shortsql = sql.Substring(0, sql.IndexOf(" FROM ", StringComparison.CurrentCultureIgnoreCase));
                 if (shortsql.Substring(0, 15) == "SELECT DISTINCT") shortsql = shortsql.Substring(15).Trim(); else shortsql = shortsql.Substring(6).Trim();
-                int c2 = 0;
+                int columnIndex = 0;
                 int p = 0;
                 int p2 = shortsql.IndexOf("AS [", p);
                 while (p2 > 0)
                 {
                     string cName = shortsql.Substring(p, p2 - p).Trim();
-                    if (dt.Columns[c2].DataType == Type.GetType("System.Char") ||
-                        dt.Columns[c2].DataType == Type.GetType("System.String"))
+                    if (dt.Columns[columnIndex].DataType == Type.GetType("System.Char") ||
+                        dt.Columns[columnIndex].DataType == Type.GetType("System.String"))
                     {
-                        c = c + " OR " + cName + " LIKE '%" + searchText + "%'";
+                        criteria = criteria + " OR " + cName + " LIKE '%" + searchText + "%'";
                     }
                     p = shortsql.IndexOf("]", p2);
-                    if (c2 == 0)
+                    if (columnIndex == 0)
                     {
                         string entityKey = shortsql.Substring(p2 + 4, p - p2 - 4);
                         App.ActiveEntityKey = entityKey;
@@ -86,20 +86,20 @@ namespace OutlookAddin2.OBSATO
                     p = shortsql.IndexOf(",", p) + 1;
                     if (!(p > 0)) { break; }
                     p2 = shortsql.IndexOf("AS [", p);
-                    c2++;
+                    columnIndex++;
                 }
                 // Removes the leading " OR ". If no column is text, nothing can match: "1=0".
-                c = c.Length > 0 ? c.Substring(4) : "1=0";
+                criteria = criteria.Length > 0 ? criteria.Substring(4) : "1=0";
             }
             else
             {
-                c = "1=0";
+                criteria = "1=0";
             }
 
             if (sql.IndexOf(" WHERE ", StringComparison.CurrentCultureIgnoreCase) > 0)
-                sql = sql + " AND (" + c + ")";
+                sql = sql + " AND (" + criteria + ")";
             else
-                sql = sql + " WHERE (" + c + ")";
+                sql = sql + " WHERE (" + criteria + ")";
             return sql;
         }
 

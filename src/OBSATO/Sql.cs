@@ -119,7 +119,7 @@ namespace OutlookAddin2.OBSATO
                 App.AddTraceEntryToLogFile(xc.Message + "\r\n" + sql + "\r\n" + xc.StackTrace, true);
                 return null;
             } // try .. catch
-        } // RecuperaValoreColonna
+        } // Sql.RetrieveColumnValue
 
         public static DataTable RetrieveDataTable(string sql)
         {
@@ -145,7 +145,7 @@ namespace OutlookAddin2.OBSATO
             {
                 App.AddTraceEntryToLogFile(xc.Message + "\r\n" + sql + "\r\n" + xc.StackTrace, true);
                 return null;
-            } // RecuperaTabella
+            } // try .. catch
 
         } // Sql.RetrieveDataTable
 
@@ -161,9 +161,9 @@ namespace OutlookAddin2.OBSATO
 
                 myAdapter.UpdateCommand = con.CreateCommand();
                 myAdapter.UpdateCommand.CommandText = sql;
-                int esito = myAdapter.UpdateCommand.ExecuteNonQuery();
+                int rowsAffected = myAdapter.UpdateCommand.ExecuteNonQuery();
                 con.Close();
-                return esito > 0;
+                return rowsAffected > 0;
             } // try 
 
             catch (Exception xc)
@@ -172,7 +172,7 @@ namespace OutlookAddin2.OBSATO
                 return false;
             } // try .. catch
 
-        } // aggiorna
+        } // Update
 
         public static bool Insert(string sql)
         {
@@ -187,9 +187,9 @@ namespace OutlookAddin2.OBSATO
 
                 myAdapter.InsertCommand = con.CreateCommand();
                 myAdapter.InsertCommand.CommandText = sql;
-                int ris = myAdapter.InsertCommand.ExecuteNonQuery();
+                int rowsAffected = myAdapter.InsertCommand.ExecuteNonQuery();
                 con.Close();
-                return ris > 0;
+                return rowsAffected > 0;
             } // try 
 
             catch (Exception xc)
@@ -211,9 +211,9 @@ namespace OutlookAddin2.OBSATO
                 con.Open();
                 myAdapter.DeleteCommand = con.CreateCommand();
                 myAdapter.DeleteCommand.CommandText = sql;
-                int esito = myAdapter.DeleteCommand.ExecuteNonQuery();
+                int rowsAffected = myAdapter.DeleteCommand.ExecuteNonQuery();
                 con.Close();
-                return esito > 0;
+                return rowsAffected > 0;
             } // try
 
             catch (Exception xc)
@@ -255,11 +255,11 @@ namespace OutlookAddin2.OBSATO
                 counter++;
                 Update("UPDATE crmPrimaryId SET [counter] = " + counter + " WHERE [fieldname] = '" + EscapeSqlValue(keyfieldName) + "'");
 
-                var init = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
+                var alphabet = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
                 var digits = new Stack<char>();
                 while (counter != 0)
                 {
-                    digits.Push(init[counter % 36]);
+                    digits.Push(alphabet[counter % 36]);
                     counter /= 36;
                 } // while (counter != 0)
 
@@ -439,7 +439,7 @@ namespace OutlookAddin2.OBSATO
                 return null;
             } // try .. catch
 
-        } // getNewPrimaryKey
+        } // GetNewPrimaryKey
 
         private static string NumberToBase36(long input)
         {
@@ -450,12 +450,12 @@ namespace OutlookAddin2.OBSATO
                     return null;
                 }
 
-                var init = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
+                var alphabet = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".ToCharArray();
                 var digits = new Stack<char>();
 
                 while (input != 0)
                 {
-                    digits.Push(init[input % 36]);
+                    digits.Push(alphabet[input % 36]);
                     input /= 36;
                 }
 
