@@ -697,7 +697,7 @@ namespace OutlookAddin2
 
         private void textSearch_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar == 13)
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 EntitySearch();
             }
@@ -1214,7 +1214,7 @@ namespace OutlookAddin2
 
         private void radGridView1_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 13)
+            if (e.KeyValue == (int)Keys.Enter)
             {
                 UpdateRelatedObject();
             }

@@ -387,16 +387,16 @@ namespace OutlookAddin2.OBSATO
                         else dr["ObjectReference"] = Convert.ToInt32(objectReference);
                     }
                     else dr["ObjectReference"] = -1;
-                    // The entity name index picks which foreign-key column gets the object id; all
+                    // The entity index picks which foreign-key column gets the object id; all
                     // the others stay empty.
-                    dr["contractid"] = (entityIndex == 3 ? objectId : "");
-                    dr["incidentid"] = (entityIndex == 1 ? objectId : "");
-                    dr["projectid"] = (entityIndex == 2 ? objectId : "");
-                    dr["invoiceid"] = (entityIndex == 6 ? objectId : "");
-                    dr["opportunityId"] = (entityIndex == 4 ? objectId : "");
-                    dr["salesorderid"] = (entityIndex == 5 ? objectId : "");
-                    dr["assetid"] = (entityIndex == 9 ? objectId : "");
-                    dr["campaignid"] = (entityIndex == 10 ? objectId : "");
+                    dr["contractid"] = (entityIndex == (int)App.Entity.Contract ? objectId : "");
+                    dr["incidentid"] = (entityIndex == (int)App.Entity.Incident ? objectId : "");
+                    dr["projectid"] = (entityIndex == (int)App.Entity.Project ? objectId : "");
+                    dr["invoiceid"] = (entityIndex == (int)App.Entity.Invoice ? objectId : "");
+                    dr["opportunityId"] = (entityIndex == (int)App.Entity.Opportunity ? objectId : "");
+                    dr["salesorderid"] = (entityIndex == (int)App.Entity.Salesorder ? objectId : "");
+                    dr["assetid"] = (entityIndex == (int)App.Entity.Asset ? objectId : "");
+                    dr["campaignid"] = (entityIndex == (int)App.Entity.Campaign ? objectId : "");
                     dr["emailmessageid"] = StringExtensions.Left(App.EmailMessageId, 200);
                     // Owner is the user whose address matches the sender. The recipient loops fill
                     // it from the first matching To or Cc address when it is still empty.
@@ -432,9 +432,9 @@ namespace OutlookAddin2.OBSATO
                                    "('" + pId + "','" + documentId + "', 0, '" + SqlText(arrSender[0]) + "', 1, '" + SqlText(arrSender[2]) + "')";
                         Sql.Insert(sql);
                     }
-                    // Entity index 7 adds the related record as party object type 2, and index 8
+                    // An account adds the related record as party object type 2, and a contact
                     // adds it as object type 1.
-                    if (entityIndex == 7)
+                    if (entityIndex == (int)App.Entity.Account)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
                         if (x != null) { xc = x; return false; }
@@ -444,7 +444,7 @@ namespace OutlookAddin2.OBSATO
                                     "('" + pId + "','" + documentId + "', 0, '" + SqlText(objectId) + "', 2, '')";
                         Sql.Insert(sql);
                     }
-                    else if (entityIndex == 8)
+                    else if (entityIndex == (int)App.Entity.Contact)
                     {
                         pId = Sql.GetNewPrimaryKey("documentpartyid", out x, true);
                         if (x != null) { xc = x; return false; }
