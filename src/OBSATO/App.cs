@@ -227,7 +227,7 @@ namespace OutlookAddin2.OBSATO
             {
                 if (!System.IO.Directory.Exists(folder))
                 {
-                    System.IO.DirectoryInfo directory = System.IO.Directory.CreateDirectory(folder);
+                    System.IO.Directory.CreateDirectory(folder);
                 }
                 if (string.IsNullOrEmpty(text))
                     System.IO.File.AppendAllText(folder + "\\outlookaddin.log", "\r\n");

@@ -121,7 +121,7 @@ namespace OutlookAddin2.OBSATO
                         // kept apart.
                         if (!isEmbedded & isHidden & !isEmbeddedMsg)
                         {
-                            int wp1 = 0; int wp2 = 0;
+                            int cidStart = 0; int cidEnd = 0;
                             int p = rdoMail.Attachments[i].FileName.LastIndexOf(".");
                             if (p > 0)
                             {
@@ -131,10 +131,10 @@ namespace OutlookAddin2.OBSATO
                             // attachment the second "src=\"cid:" is used; 9 is that marker's length.
                             for (int x2 = 0; x2 < hiddenCount; x2++)
                             {
-                                wp1 = rdoMail.HTMLBody.IndexOf("src=\"cid:", wp1 + 1, StringComparison.CurrentCultureIgnoreCase);
-                                wp2 = rdoMail.HTMLBody.IndexOf("\"", wp1 + 9, StringComparison.CurrentCultureIgnoreCase);
+                                cidStart = rdoMail.HTMLBody.IndexOf("src=\"cid:", cidStart + 1, StringComparison.CurrentCultureIgnoreCase);
+                                cidEnd = rdoMail.HTMLBody.IndexOf("\"", cidStart + 9, StringComparison.CurrentCultureIgnoreCase);
                             }
-                            fileName = rdoMail.HTMLBody.Substring(wp1+9, wp2-wp1-9);
+                            fileName = rdoMail.HTMLBody.Substring(cidStart+9, cidEnd-cidStart-9);
                         }
                         // Recomputed because fileName may now be the cid taken from the body.
                         isEmbedded = (rdoMail.HTMLBody.IndexOf("src=\"cid:" + fileName, StringComparison.CurrentCultureIgnoreCase) > 0);
@@ -250,7 +250,7 @@ namespace OutlookAddin2.OBSATO
                         isEmbedded = (rdoMail.HTMLBody.IndexOf("src=\"cid:" + fileName, StringComparison.CurrentCultureIgnoreCase) > 0);
                         if (!isEmbedded & isHidden & !isEmbeddedMsg)
                         {
-                            int wp1 = 0; int wp2 = 0;
+                            int cidStart = 0; int cidEnd = 0;
                             int p = rdoMail.Attachments[i].FileName.LastIndexOf(".");
                             if (p > 0)
                             {
@@ -258,10 +258,10 @@ namespace OutlookAddin2.OBSATO
                             }
                             for (int x2 = 0; x2 < hiddenCount; x2++)
                             {
-                                wp1 = rdoMail.HTMLBody.IndexOf("src=\"cid:", wp1 + 1, StringComparison.CurrentCultureIgnoreCase);
-                                wp2 = rdoMail.HTMLBody.IndexOf("\"", wp1 + 9, StringComparison.CurrentCultureIgnoreCase);
+                                cidStart = rdoMail.HTMLBody.IndexOf("src=\"cid:", cidStart + 1, StringComparison.CurrentCultureIgnoreCase);
+                                cidEnd = rdoMail.HTMLBody.IndexOf("\"", cidStart + 9, StringComparison.CurrentCultureIgnoreCase);
                             }
-                            fileName = rdoMail.HTMLBody.Substring(wp1 + 9, wp2 - wp1 - 9);
+                            fileName = rdoMail.HTMLBody.Substring(cidStart + 9, cidEnd - cidStart - 9);
                         }
 
                         isEmbedded = (rdoMail.HTMLBody.IndexOf("src=\"cid:" + fileName, StringComparison.CurrentCultureIgnoreCase) > 0);
@@ -342,10 +342,10 @@ namespace OutlookAddin2.OBSATO
                 {
                     // Strings are set to empty and integer columns to zero so unset columns are
                     // not left null. Other types keep their defaults.
-                    foreach (System.Data.DataColumn DataColumn in dt.Columns)
+                    foreach (System.Data.DataColumn column in dt.Columns)
                     {
-                        if (DataColumn.DataType.Name == "String") dr[DataColumn.ColumnName] = "";
-                        else if (DataColumn.DataType.Name.Substring(0, 3) == "Int") dr[DataColumn.ColumnName] = 0;
+                        if (column.DataType.Name == "String") dr[column.ColumnName] = "";
+                        else if (column.DataType.Name.Substring(0, 3) == "Int") dr[column.ColumnName] = 0;
                     }
                 }
                 catch (Exception x3)
@@ -593,10 +593,10 @@ namespace OutlookAddin2.OBSATO
                     System.Data.DataRow dr2 = dt2.NewRow();
                     try
                     {
-                        foreach (System.Data.DataColumn DataColumn in dt2.Columns)
+                        foreach (System.Data.DataColumn column in dt2.Columns)
                         {
-                            if (DataColumn.DataType.Name == "String") dr2[DataColumn.ColumnName] = "";
-                            else if (DataColumn.DataType.Name.Substring(0, 3) == "Int") dr2[DataColumn.ColumnName] = 0;
+                            if (column.DataType.Name == "String") dr2[column.ColumnName] = "";
+                            else if (column.DataType.Name.Substring(0, 3) == "Int") dr2[column.ColumnName] = 0;
                         }
                     }
                     catch (Exception x3)
